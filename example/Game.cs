@@ -89,8 +89,8 @@ public static class Game
         AddButton("Quit", loader.QuitGame);
     }
 
-    // The level, left to right: the gate's place, lava, bandit B behind a cracked wall, the
-    // player's start, a checkpoint under a moving wall, bandit A, and the key's range.
+    // The level, left to right: the key's range, bandit B behind a cracked wall, lava, the
+    // player's start, a checkpoint under a moving wall, bandit A and the gate's place.
     static void BuildGameplay()
     {
         Box("Ground", 0f, -0.5f, 80f, 1f, false, GroundLayer);
@@ -112,22 +112,22 @@ public static class Game
         shoot.bulletPrefab = Prefab<PlayerBullet>("PlayerBullet", 0.2f, 0.2f);
 
         Box("Checkpoint", 3f, 1f, 1f, 2f, true).tag = "Checkpoint";
-        GameObject lava = Box("Lava", -18f, 2f, 2f, 4f, true);
+        GameObject lava = Box("Lava", -6f, 2f, 2f, 4f, true);
         lava.AddComponent<Lava>();
-        Box("CrackedWall", -4f, 2f, 1f, 4f, false, WallLayer).AddComponent<CrackedWall>();
+        Box("CrackedWall", -10f, 2f, 1f, 4f, false, WallLayer).AddComponent<CrackedWall>();
         MovingWall movingWall = Box("MovingWall", 6f, 5f, 2f, 1f).AddComponent<MovingWall>();
         movingWall.minX = 4f;
         movingWall.maxX = 8f;
-        AddBandit("BanditA", 9f, 9f, 15f);
-        AddBandit("BanditB", -10f, -12f, -8f);
+        AddBandit("BanditA", 10f, 10f, 16f);
+        AddBandit("BanditB", -14f, -16f, -12f).visionRange = 12f;
 
         LevelManager level = new GameObject("LevelManager").AddComponent<LevelManager>();
         level.keyPrefab = Prefab<KeyPickup>("Key", 0.5f, 0.5f);
         level.gatePrefab = Prefab<Gate>("Gate", 1f, 4f);
-        level.minX = 20f;
-        level.maxX = 24f;
+        level.minX = -22f;
+        level.maxX = -18f;
         level.spawnY = 0.5f;
-        level.gateSpawnPos = new Vector3(-24f, 2f, 0f);
+        level.gateSpawnPos = new Vector3(20f, 2f, 0f);
         level.deactivateOnWin.Add(lava);
         level.deactivateOnWin.Add(movingWall.gameObject);
         SceneLoader loader = new GameObject("SceneLoader").AddComponent<SceneLoader>();
@@ -139,11 +139,11 @@ public static class Game
 
         CameraFollow follow = new GameObject("Main Camera").AddComponent<CameraFollow>();
         follow.target = body.transform;
-        follow.minX = -30f;
-        follow.maxX = 30f;
+        follow.minX = -12f;
+        follow.maxX = 10f;
     }
 
-    static void AddBandit(string name, float x, float minX, float maxX)
+    static BanditEnemy AddBandit(string name, float x, float minX, float maxX)
     {
         GameObject body = Box(name, x, 0.5f, 1f, 1f);
         body.AddComponent<SpriteRenderer>();
@@ -155,6 +155,7 @@ public static class Game
         bandit.wallLayer = 1 << WallLayer;
         bandit.shootPoint = Child(body, "ShootPoint", 0.8f, 0f);
         bandit.bulletPrefab = Prefab<EnemyBullet>("EnemyBullet", 0.2f, 0.2f);
+        return bandit;
     }
 
     static GameObject Box(string name, float x, float y, float width, float height, bool isTrigger = false, int layer = 0)
