@@ -104,14 +104,14 @@ namespace UnityEngine
         // Gravity and movement of the bodies, then the messages of contacts that begin.
         internal static void Simulate(float deltaTime)
         {
+            List<BoxCollider2D> boxes = Boxes(~0);
             foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>().Where(b => b.simulated))
             {
                 body.linearVelocity.y += Gravity * body.gravityScale * deltaTime;
-                Move(body, 0, body.linearVelocity.x * deltaTime);
-                Move(body, 1, body.linearVelocity.y * deltaTime);
+                Move(body, boxes, 0, body.linearVelocity.x * deltaTime);
+                Move(body, boxes, 1, body.linearVelocity.y * deltaTime);
             }
 
-            List<BoxCollider2D> boxes = Boxes(~0);
             HashSet<(BoxCollider2D, BoxCollider2D)> now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
             for (int i = 0; i < boxes.Count; i++)
                 for (int j = i + 1; j < boxes.Count; j++)
@@ -135,7 +135,7 @@ namespace UnityEngine
         }
 
         // Moves the body on one axis and pushes it out of the solid boxes it then overlaps.
-        static void Move(Rigidbody2D body, int axis, float delta)
+        static void Move(Rigidbody2D body, List<BoxCollider2D> boxes, int axis, float delta)
         {
             Vector3 position = body.transform.position;
             if (axis == 0)
@@ -147,7 +147,7 @@ namespace UnityEngine
             BoxCollider2D self = body.GetComponent<BoxCollider2D>();
             if (!self || !self.enabled || self.isTrigger)
                 return;
-            foreach (BoxCollider2D other in Boxes(~0).Where(o => !o.isTrigger && o.gameObject != body.gameObject))
+            foreach (BoxCollider2D other in boxes.Where(o => !o.isTrigger && o.gameObject != body.gameObject))
             {
                 if (!self.Overlaps(other, -0.001f))
                     continue;
