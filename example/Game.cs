@@ -67,13 +67,13 @@ public static class Game
         string body = !player ? "no player" : FormattableString.Invariant(
             $"player ({player.transform.position.x:0.00}, {player.transform.position.y:0.00}) {player.currentMask}{(player.IsGrounded ? " grounded" : "")}");
         return $"{SceneManager.GetActiveScene().name} | {body} | bandits {Object.FindObjectsOfType<BanditEnemy>().Length}"
-            + $" | key {Shown(Object.FindObjectsOfType<KeyPickup>().Length > 0)} | gate {Shown(Object.FindObjectsOfType<Gate>().Length > 0)}"
-            + $" | win screen {Shown(winScreen && winScreen.activeInHierarchy)} | tutorial {Shown(tutorialPanel && tutorialPanel.activeInHierarchy)}";
+            + $" | key {YesNo(Object.FindObjectsOfType<KeyPickup>().Length > 0)} | gate {YesNo(Object.FindObjectsOfType<Gate>().Length > 0)}"
+            + $" | win screen {YesNo(winScreen && winScreen.activeInHierarchy)} | tutorial {YesNo(tutorialPanel && tutorialPanel.activeInHierarchy)}";
     }
 
-    static string Shown(bool shown)
+    static string YesNo(bool value)
     {
-        return shown ? "yes" : "no";
+        return value ? "yes" : "no";
     }
 
     static void BuildHome()
