@@ -240,6 +240,14 @@ public class GameTests
     public void LastBanditLeavesTheKeyWhichMakesTheGateToTheWinScreen()
     {
         Play("Play");
+        // Two of the player's bullets reach bandit B in the same step: it counts once.
+        Vector3 banditB = All<BanditEnemy>().Single(b => b.transform.position.x < 0f).transform.position;
+        GameObject bullet = Player.GetComponent<PlayerShoot>().bulletPrefab;
+        Object.Instantiate(bullet, banditB, Quaternion.identity);
+        Object.Instantiate(bullet, banditB, Quaternion.identity);
+        Play("None");
+        Assert.Single(All<BanditEnemy>());
+        Assert.Empty(All<KeyPickup>());
         Play(ShootBothBandits.Take(7).ToArray());
         Assert.Single(All<BanditEnemy>());
         Assert.Empty(All<KeyPickup>());
