@@ -51,6 +51,7 @@ public class PlayerController : MonoBehaviour
 
     public float HorizontalInput { get; private set; }
     public bool IsGrounded => isGrounded;
+    public bool IsRespawning => isRespawning;
 
     /// <summary>
     /// Respawn returns to the spawn point until a checkpoint is touched.

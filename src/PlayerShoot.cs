@@ -31,6 +31,10 @@ public class PlayerShoot : MonoBehaviour
         if (player.currentMask != PlayerController.MaskType.Normal)
             return;
 
+        // The hidden player can't shoot while it waits to respawn.
+        if (player.IsRespawning)
+            return;
+
         if (shootTimer > 0)
             return;
 
