@@ -3,7 +3,6 @@ using System.Collections;
 
 public class BanditEnemy : MonoBehaviour
 {
-    private SpriteRenderer rend;
     [Header("Patrol")]
     public float moveSpeed = 2f;
     public float minX;
@@ -32,7 +31,6 @@ public class BanditEnemy : MonoBehaviour
     void Awake()
     {
         sr = GetComponent<SpriteRenderer>();
-        rend = sr;
     }
 
     void Update()
@@ -47,8 +45,8 @@ public class BanditEnemy : MonoBehaviour
 
         PlayerController player = FindVisiblePlayer();
 
-        // rend.isVisible stops enemies that are off screen from shooting.
-        if (player != null && shootTimer <= 0f && rend.isVisible && !isShooting)
+        // sr.isVisible stops enemies that are off screen from shooting.
+        if (player != null && shootTimer <= 0f && sr.isVisible && !isShooting)
         {
             StartCoroutine(ShootRoutine(player));
             // The cooldown starts when the routine begins, not when it ends.
